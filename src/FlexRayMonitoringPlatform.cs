@@ -14,8 +14,6 @@ using IPmFlexRayMonitoringPlatform = torneTec.PlatformManagement.Automation.IPmF
 using IPmFlexRayMonitoringSettings = torneTec.PlatformManagement.Automation.IPmFlexRayMonitoringSettings;
 using System.Diagnostics.CodeAnalysis;
 using torneTec.PlatformObjects.UITypeEditors;
-using torneTec.Visualization.Automation;
-using torneTec.PlatformObjects.TypeConverters;
 
 using torneTec.PlatformObjects.FlexRay;
 using torneTec.PlatformObjects.FlexRayMonitoring;
@@ -200,7 +198,7 @@ namespace torneTec.PlatformObjects
         [LocalizableCategory("IDS_CATEGORY_FLEXRAY_INTERFACE_SELECTION", RESOURCES_NAMESPACE
             , RESOURCES_ASSEMBLY, 28000)]
         [Editor(typeof(FlexRayInterfaceSelectionTypeEditor), typeof(UITypeEditor))]
-        [DependencyInvokeBinding("ConnectionState", ConnectionState.Plugged)]
+        [DependencyInvokeBinding("ConnectionState", ConnectionState.CONNECTION_STATE_PLUGGED)]
         public PmFlexRayInterfaceSelection InterfaceSelectionForPropertyGrid
         {
             // Returns the same instance as InterfaceSelection, refreshed in the same way. Both are

@@ -28,9 +28,9 @@ namespace torneTec.PlatformObjects.FlexRayMonitoring
                 // thread by rebinding this same explicit member by its full interface method name,
                 // so renaming the interface or its namespace breaks the delegate lookup.
                 if (m_STAInvoker.InvokeRequired)
-                    return m_STAInvoker.Call<int>((Common.Automation.STAInvoker.STACallWrapper<int>)Delegate.CreateDelegate(typeof(Common.Automation.STAInvoker.STACallWrapper<int>), this, "torneTec.PlatformManagement.Automation.IPmFlexRayCommunicationControllerSettings.get_Count"));
+                    return m_STAInvoker.Call<int>((torneTec.Common.Automation.STAInvoker.STACallWrapper<int>)Delegate.CreateDelegate(typeof(torneTec.Common.Automation.STAInvoker.STACallWrapper<int>), this, "torneTec.PlatformManagement.Automation.IPmFlexRayCommunicationControllerSettings.get_Count"));
                 else
-                    using (new Common.Automation.AutomationFlag(true))
+                    using (new torneTec.Common.Automation.AutomationFlag(true))
                         return this.Count;
             }
         }
@@ -38,18 +38,18 @@ namespace torneTec.PlatformObjects.FlexRayMonitoring
         IEnumerator IPmFlexRayCommunicationControllerSettings.GetEnumerator()
         {
             if (m_STAInvoker.InvokeRequired)
-                return m_STAInvoker.Call<IEnumerator>((Common.Automation.STAInvoker.STACallWrapper<IEnumerator>)Delegate.CreateDelegate(typeof(Common.Automation.STAInvoker.STACallWrapper<IEnumerator>), this, "torneTec.PlatformManagement.Automation.IPmFlexRayCommunicationControllerSettings.GetEnumerator"));
+                return m_STAInvoker.Call<IEnumerator>((torneTec.Common.Automation.STAInvoker.STACallWrapper<IEnumerator>)Delegate.CreateDelegate(typeof(torneTec.Common.Automation.STAInvoker.STACallWrapper<IEnumerator>), this, "torneTec.PlatformManagement.Automation.IPmFlexRayCommunicationControllerSettings.GetEnumerator"));
             else
-                using (new Common.Automation.AutomationFlag(true))
+                using (new torneTec.Common.Automation.AutomationFlag(true))
                     return this.GetEnumerator();
         }
 
         IPmFlexRayCommunicationControllerProperty IPmFlexRayCommunicationControllerSettings.Item(object Index)
         {
             if (m_STAInvoker.InvokeRequired)
-                return m_STAInvoker.Call<IPmFlexRayCommunicationControllerProperty, object>((Common.Automation.STAInvoker.STACallWrapper<IPmFlexRayCommunicationControllerProperty, object>)Delegate.CreateDelegate(typeof(Common.Automation.STAInvoker.STACallWrapper<IPmFlexRayCommunicationControllerProperty, object>), this, "torneTec.PlatformManagement.Automation.IPmFlexRayCommunicationControllerSettings.Item"), Index);
+                return m_STAInvoker.Call<IPmFlexRayCommunicationControllerProperty, object>((torneTec.Common.Automation.STAInvoker.STACallWrapper<IPmFlexRayCommunicationControllerProperty, object>)Delegate.CreateDelegate(typeof(torneTec.Common.Automation.STAInvoker.STACallWrapper<IPmFlexRayCommunicationControllerProperty, object>), this, "torneTec.PlatformManagement.Automation.IPmFlexRayCommunicationControllerSettings.Item"), Index);
             else
-                using (new Common.Automation.AutomationFlag(true))
+                using (new torneTec.Common.Automation.AutomationFlag(true))
                     return this.Item(Index);
         }
 
@@ -57,7 +57,7 @@ namespace torneTec.PlatformObjects.FlexRayMonitoring
 
         #region local helpers
 
-        Common.Automation.STAInvoker m_STAInvoker = new Common.Automation.STAInvoker();
+        torneTec.Common.Automation.STAInvoker m_STAInvoker = new torneTec.Common.Automation.STAInvoker();
         DeviceExtensionBase m_BasePlatform = null;
 
         #endregion
