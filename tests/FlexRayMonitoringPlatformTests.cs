@@ -64,9 +64,10 @@ namespace torneTec.Platform.FlexRayDeviceExtension.Tests
         public void NewDeviceWizardPutsTheInterfacePageFirstAndPickingSelects()
         {
             FlexRayMonitoringPlatform platform = CreatePlatform();
-            int basePages = platform.ProvideWizardPages(WizardPurpose.EditConfigurationDevice, 0).Length;
+            object[] basePages = platform.ProvideWizardPages(WizardPurpose.EditConfigurationDevice, 0);
+            Assert.DoesNotContain(basePages, p => p is FlexRayInterfaceSelectionWizardPage);
             object[] pages = platform.ProvideWizardPages(WizardPurpose.NewConfigurationDevice, 0);
-            Assert.Equal(basePages + 1, pages.Length);
+            Assert.Equal(basePages.Length + 1, pages.Length);
 
             platform.SetDevicePropertyValue("AvailableInterfaces", new string[] { "A", "B", "C" });
             FlexRayInterfaceSelectionWizardPage page = Assert.IsType<FlexRayInterfaceSelectionWizardPage>(pages[0]);
@@ -198,8 +199,7 @@ namespace torneTec.Platform.FlexRayDeviceExtension.Tests
                     platformEvent.AddEventHandler(platform, new EventHandler<EventArgs>((sender, e) => { Assert.Same(platform, sender); raised.Add(name); }));
                 }
                 Assert.Equal(0, callback.Invoke(platform, null));
-                Assert.Contains(eventName, raised);
-                Assert.Equal(new string[] { eventName }, raised.ToArray().Distinct());
+                Assert.Equal(new string[] { eventName }, raised);
             }
         }
 
