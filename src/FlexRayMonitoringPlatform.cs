@@ -79,8 +79,7 @@ namespace torneTec.PlatformObjects
             // This GUID identifies the device. It is returned on every call and must stay
             // constant, because anything that recognises the device by this value would stop
             // matching if it changed.
-            Guid ProgID = new Guid("FCB0623B-C6CC-4c89-97D8-695AF9B1C03D");
-            return ProgID;
+            return new Guid("FCB0623B-C6CC-4c89-97D8-695AF9B1C03D");
         }
 
         /// <summary>
@@ -237,10 +236,8 @@ namespace torneTec.PlatformObjects
         /// <returns>The interface property name, or an empty string if there is none</returns>
         public string DevicePropertyNameToInterfacePropertyName(string DevicePropertyName)
         {
-            string InterfacePropertyName = "";
-
             // Get the to be updated interface (XGrid) property name
-            InterfacePropertyName = "";
+            string InterfacePropertyName = "";
             return InterfacePropertyName;
         }
 
