@@ -142,8 +142,7 @@ namespace torneTec.PlatformObjects.FlexRayMonitoring
                 }
                 // The device stores the type as a text token such as "SYNC" or "STARTUP-SYNC", not
                 // as the enum number.
-                object temp = this.KeySlotUsageType2String(value);
-                if (!m_Platform.SetDevicePropertyValue(DEV_PROP_KEY_SLOT_USAGE_TYPE, temp))
+                if (!m_Platform.SetDevicePropertyValue(DEV_PROP_KEY_SLOT_USAGE_TYPE, this.KeySlotUsageType2String(value)))
                     throw new COMException(torneTec.PlatformObjects.Common.Resources.CommonResources.IDS_EXCEPT_PROP_WRITE_ERROR);
                 if (PropertyChanged != null)
                     PropertyChanged(this, new PropertyChangedEventArgs("Type"));
