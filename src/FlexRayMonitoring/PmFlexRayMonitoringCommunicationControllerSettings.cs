@@ -150,11 +150,11 @@ namespace torneTec.PlatformObjects.FlexRayMonitoring
             switch (Convert.GetTypeCode(index))
             {
                 case TypeCode.String:
-                    foreach (PmFlexRayMonitoringCommunicationControllerProperty ScriptPara in this)
+                    foreach (PmFlexRayMonitoringCommunicationControllerProperty Property in this)
                     {
-                        if (ScriptPara.Name == (string)index)
+                        if (Property.Name == (string)index)
                         {
-                            return ScriptPara;
+                            return Property;
                         }
                     }
                     return null;
